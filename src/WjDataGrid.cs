@@ -100,13 +100,13 @@ namespace WjDataGrid
 				}
 				else if (se.Type == System.Windows.Forms.ScrollEventType.SmallIncrement)
 				{
-					// A right step keeps se.NewValue as it is; only the step type changes to a
-					// large increment.
+					// A repeated right step goes ReadOffset further, as a repeated left step goes
+					// ReadOffset back.
 					if ((HScrollPos == this.HorizScrollBar.Value))
 					{
 
 						//(関連機能)僅少移動はPgDn動作にしている.
-						SESub = new System.Windows.Forms.ScrollEventArgs(System.Windows.Forms.ScrollEventType.LargeIncrement, se.NewValue);
+						SESub = new System.Windows.Forms.ScrollEventArgs(System.Windows.Forms.ScrollEventType.LargeIncrement, se.NewValue + ReadOffset);
 						//オーバーライドなので,MyBaseにて指定する.
 						base.GridHScrolled(RuntimeHelpers.GetObjectValue(sender), SESub);
 						return;

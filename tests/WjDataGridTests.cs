@@ -175,5 +175,20 @@ namespace WjDataGrid.Tests
 			}
 		}
 
+		[Fact]
+		public void GridHScrolled_TurnsARepeatedSmallRightStepIntoALargeOne()
+		{
+			using (Host Host = new Host(columns: 40, columnWidth: 20))
+			{
+				// Read-only, so that ending the cell edit does not reset the scroll position.
+				Host.Grid.ReadOnly = true;
+				// The bar stands between the edges and does not move between the two steps.
+				Host.Grid.HorizontalBar.Value = 300;
+				Host.Grid.ScrollRight(301);
+				int FirstColumn = Host.Grid.FirstVisibleColumn;
+				Host.Grid.ScrollRight(301);
+				Assert.Equal(FirstColumn + 80 / 20, Host.Grid.FirstVisibleColumn);
+			}
+		}
 	}
 }
