@@ -126,8 +126,9 @@ namespace WjDataGrid
         {
             if (blnAboveVer4())
             {
-                // Only a press is sent here, with scan code 1; no matching release follows.
+                // PrintScreen is pressed with scan code 1, then released.
                 keybd_event(VK_SNAPSHOT, 1, 0, 0);
+                keybd_event(VK_SNAPSHOT, 1, KEYEVENTF_KEYUP, 0);
             }
 
             else

@@ -32,6 +32,7 @@ namespace WjDataGrid.Tests
 				KB.CaptureForm();
 				Assert.True(Host.Pump(() => Host.KeysSeen.Count > 0));
 				Assert.Equal("down PrintScreen", Host.KeysSeen[0]);
+				Assert.True(Host.Pump(() => Host.KeysSeen.Contains("up PrintScreen")));
 			}
 		}
 	}
