@@ -69,12 +69,11 @@ namespace WjDataGrid
             public static int GetOsMajorVersion()
             {
                 OSVERSIONINFO struct_OSVERSIONINFO = new OSVERSIONINFO();
-                int returnvalue;
 				// Size of the ANSI struct: five 4-byte ints (20) plus the 128-byte szCSDVersion
 				// gives 148. GetVersionEx reads this field before filling the others.
 				struct_OSVERSIONINFO.dwOSVersionInfoSize = 148;
 				struct_OSVERSIONINFO.szCSDVersion = new string(' ',128);
-                returnvalue = GetVersionExA(ref struct_OSVERSIONINFO);
+                GetVersionExA(ref struct_OSVERSIONINFO);
                 return struct_OSVERSIONINFO.dwMajorVersion;
             }
             //OSのメジャーバージョンが4より大きいかどうか
@@ -136,10 +135,10 @@ namespace WjDataGrid
                 // ALT + PrintScreen
                 keybd_event(VK_MENU, 0, 0, 0); //ALT KEY
                 	// Alt stays held while PrintScreen is pressed and released, then Alt is
-                	// released. The 2 used here is KEYEVENTF_KEYUP.
+                	// released.
                 	keybd_event(VK_SNAPSHOT, 0, 0, 0);
-                	keybd_event(VK_SNAPSHOT, 0, 2, 0);
-                	keybd_event(VK_MENU, 0, 2, 0);
+                	keybd_event(VK_SNAPSHOT, 0, KEYEVENTF_KEYUP, 0);
+                	keybd_event(VK_MENU, 0, KEYEVENTF_KEYUP, 0);
             }
         }
 
