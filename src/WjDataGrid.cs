@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 //拡張データグリッドコントロール(WjDataGrid)
@@ -49,7 +48,7 @@ namespace WjDataGrid
 					// the left edge.
 					SESub = new System.Windows.Forms.ScrollEventArgs(System.Windows.Forms.ScrollEventType.LargeIncrement, 0 + ReadOffset);
 					//オーバーライドなので,MyBaseにて指定する.
-					base.GridHScrolled(RuntimeHelpers.GetObjectValue(sender), SESub);
+					base.GridHScrolled(sender, SESub);
 					return;
 				}
 			}
@@ -67,7 +66,7 @@ namespace WjDataGrid
 						// Example: se.NewValue of 300 becomes a large decrement to 220.
 						SESub = new System.Windows.Forms.ScrollEventArgs(System.Windows.Forms.ScrollEventType.LargeDecrement, se.NewValue - ReadOffset);
 						//オーバーライドなので,MyBaseにて指定する.
-						base.GridHScrolled(RuntimeHelpers.GetObjectValue(sender), SESub);
+						base.GridHScrolled(sender, SESub);
 						return;
 					}
 					else
@@ -90,7 +89,7 @@ namespace WjDataGrid
 						//(関連機能)僅少移動はPgUp動作にしている.
 						SESub = new System.Windows.Forms.ScrollEventArgs(System.Windows.Forms.ScrollEventType.LargeDecrement, se.NewValue - ReadOffset);
 						//オーバーライドなので,MyBaseにて指定する.
-						base.GridHScrolled(RuntimeHelpers.GetObjectValue(sender), SESub);
+						base.GridHScrolled(sender, SESub);
 						return;
 					}
 					else
@@ -108,7 +107,7 @@ namespace WjDataGrid
 						//(関連機能)僅少移動はPgDn動作にしている.
 						SESub = new System.Windows.Forms.ScrollEventArgs(System.Windows.Forms.ScrollEventType.LargeIncrement, se.NewValue + ReadOffset);
 						//オーバーライドなので,MyBaseにて指定する.
-						base.GridHScrolled(RuntimeHelpers.GetObjectValue(sender), SESub);
+						base.GridHScrolled(sender, SESub);
 						return;
 					}
 					else
@@ -121,7 +120,7 @@ namespace WjDataGrid
 
 			// Reached by every event not converted above, including the first press of a pair that
 			// only stored HScrollPos.
-			base.GridHScrolled(RuntimeHelpers.GetObjectValue(sender), se);
+			base.GridHScrolled(sender, se);
 
 		}
 
@@ -210,17 +209,16 @@ namespace WjDataGrid
 							if ((((System.Windows.Forms.Control) this.HshList[CurrentCell.ColumnNumber.ToString()]).Visible))
 							{
 								System.Windows.Forms.ListBox ListBoxDown = (System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()];
-								if ((!((System.Windows.Forms.Control) ListBoxDown).Focused))
+								if ((!ListBoxDown.Focused))
 								{
-									((System.Windows.Forms.Control) ListBoxDown).Focus();
+									ListBoxDown.Focus();
 								}
 								else
 								{
 									// At the last item the selection stays where it is.
 									if ((ListBoxDown.SelectedIndex < (ListBoxDown.Items.Count - 1)))
 									{
-										System.Windows.Forms.ListBox withVar = ListBoxDown;
-										withVar.SelectedIndex = (withVar.SelectedIndex + 1);
+										ListBoxDown.SelectedIndex = (ListBoxDown.SelectedIndex + 1);
 									}
 								}
 								return true;
@@ -234,8 +232,7 @@ namespace WjDataGrid
 								System.Windows.Forms.ListBox ListBoxDown = (System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()];
 								if ((ListBoxDown.SelectedIndex < (ListBoxDown.Items.Count - 1)))
 								{
-									System.Windows.Forms.ListBox withVar = ListBoxDown;
-									withVar.SelectedIndex = (withVar.SelectedIndex + 1);
+									ListBoxDown.SelectedIndex = (ListBoxDown.SelectedIndex + 1);
 								}
 								else
 								{
@@ -262,16 +259,15 @@ namespace WjDataGrid
 							if ((((System.Windows.Forms.Control) this.HshList[CurrentCell.ColumnNumber.ToString()]).Visible))
 							{
 								System.Windows.Forms.ListBox ListBoxUp = (System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()];
-								if ((!((System.Windows.Forms.Control) ListBoxUp).Focused))
+								if ((!ListBoxUp.Focused))
 								{
-									((System.Windows.Forms.Control) ListBoxUp).Focus();
+									ListBoxUp.Focus();
 								}
 								else
 								{
 									if ((ListBoxUp.SelectedIndex > 0))
 									{
-										System.Windows.Forms.ListBox withVar = ListBoxUp;
-										withVar.SelectedIndex = (withVar.SelectedIndex - 1);
+										ListBoxUp.SelectedIndex = (ListBoxUp.SelectedIndex - 1);
 									}
 									else
 									{
@@ -291,8 +287,7 @@ namespace WjDataGrid
 								System.Windows.Forms.ListBox ListBoxUp = (System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()];
 								if ((ListBoxUp.SelectedIndex > 0))
 								{
-									System.Windows.Forms.ListBox withVar = ListBoxUp;
-									withVar.SelectedIndex = (withVar.SelectedIndex - 1);
+									ListBoxUp.SelectedIndex = (ListBoxUp.SelectedIndex - 1);
 								}
 								else
 								{
@@ -483,7 +478,7 @@ namespace WjDataGrid
 			System.Windows.Forms.GridColumnStylesCollection Styles = this.TableStyles[TableName].GridColumnStyles;
 			int ColCount = Styles.Count;
 
-			for (int ColNum = CurrenCol - 1; ColNum >= 0; ColNum += -1)
+			for (int ColNum = CurrenCol - 1; ColNum >= 0; ColNum--)
 			{
 				System.Windows.Forms.DataGridColumnStyle Style = Styles[ColNum];
 				if (0 < (Style.Width))
@@ -502,23 +497,20 @@ namespace WjDataGrid
 		{
 			 // Returns true when the key was handled and null otherwise, so callers test for null
 			 // rather than false.
-			 object ReturnValue = null;
-
 			if (ListShow == -1)
 			{
 				if (((System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()]).Visible)
 				{
 					System.Windows.Forms.ListBox ListBoxUp = (System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()];
-					if ((!((System.Windows.Forms.Control) ListBoxUp).Focused))
+					if ((!ListBoxUp.Focused))
 					{
-						((System.Windows.Forms.Control) ListBoxUp).Focus();
+						ListBoxUp.Focus();
 					}
 					// Unlike plain Up, this focuses the list and moves the selection in the same
 					// call.
 					if ((ListBoxUp.SelectedIndex > 0))
 					{
-						 System.Windows.Forms.ListBox withVar = ListBoxUp;
-						 withVar.SelectedIndex = (withVar.SelectedIndex - 1);
+						 ListBoxUp.SelectedIndex = (ListBoxUp.SelectedIndex - 1);
 					}
 					return true;
 				}
@@ -531,8 +523,7 @@ namespace WjDataGrid
 					System.Windows.Forms.ListBox ListBoxUp = (System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()];
 					if ((ListBoxUp.SelectedIndex > 0))
 					{
-						System.Windows.Forms.ListBox withVar = ListBoxUp;
-						withVar.SelectedIndex = (withVar.SelectedIndex - 1);
+						ListBoxUp.SelectedIndex = (ListBoxUp.SelectedIndex - 1);
 					}
 					else
 					{
@@ -543,26 +534,23 @@ namespace WjDataGrid
 					return true;
 				}
 			}
-			return ReturnValue;
+			return null;
 		}
 
 		public object ControlDown()
 		{
-			object ReturnValue = null;
-
 			if ((ListShow == 1))
 			{
 				if ((((System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()]).Visible))
 				{
 					System.Windows.Forms.ListBox ListBoxDown = (System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()];
-					if ((!((System.Windows.Forms.Control) ListBoxDown).Focused))
+					if ((!ListBoxDown.Focused))
 					{
-						((System.Windows.Forms.Control) ListBoxDown).Focus();
+						ListBoxDown.Focus();
 					}
 					if ((ListBoxDown.SelectedIndex < (ListBoxDown.Items.Count - 1)))
 					{
-						System.Windows.Forms.ListBox withVar = ListBoxDown;
-						 withVar.SelectedIndex = (withVar.SelectedIndex + 1);
+						ListBoxDown.SelectedIndex = (ListBoxDown.SelectedIndex + 1);
 					}
 					return true;
 				}
@@ -575,8 +563,7 @@ namespace WjDataGrid
 					System.Windows.Forms.ListBox ListBoxDown = (System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()];
 					if ((ListBoxDown.SelectedIndex < (ListBoxDown.Items.Count - 1)))
 					{
-						System.Windows.Forms.ListBox withVar = ListBoxDown;
-						withVar.SelectedIndex = (withVar.SelectedIndex + 1);
+						ListBoxDown.SelectedIndex = (ListBoxDown.SelectedIndex + 1);
 					}
 					else
 					{
@@ -588,7 +575,7 @@ namespace WjDataGrid
 				}
 			}
 
-			return ReturnValue;
+			return null;
 		}
 
 		private void WjDataGrid_GotFocus(object sender, System.EventArgs e)
