@@ -344,17 +344,17 @@ namespace WjDataGrid
 						{
 							if ((((System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()]).Focused))
 							{
-								KB.Send((byte) 127);
+								KB.Send((byte) Keys.F16);
 							}
 							else
 							{
-								KB.Send((byte) 39);
+								KB.Send((byte) Keys.Right);
 							}
 						}
 						else
 						{
 							//OFFの状態で”Return”を押下した場合の処理
-							KB.Send((byte) 39);
+							KB.Send((byte) Keys.Right);
 						}
 
 						return true;
@@ -368,7 +368,7 @@ namespace WjDataGrid
 							{
 								if ((((System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()]).Focused))
 								{
-									KB.Send((byte) 113);
+									KB.Send((byte) Keys.F2);
 									return true;
 								}
 							}
@@ -388,7 +388,7 @@ namespace WjDataGrid
 							{
 								if ((((System.Windows.Forms.ListBox) this.HshList[CurrentCell.ColumnNumber.ToString()]).Focused))
 								{
-									KB.Send((byte) 113);
+									KB.Send((byte) Keys.F2);
 									return true;
 								}
 							}
